@@ -152,12 +152,12 @@ namespace GeneXus.Programs {
          AV19WS_EfacturaData.gxTpr_Xmldata = ((GeneXus.Utils.GxUserType)(AV14WS_eFactura_ConsultasConsultaCFERecibidos)).ToXml(false, true, "ConsultaCFERecibidos", "http://dgi.gub.uy");
          new calldgiwebserviceconsulta(context ).execute(  AV8EmpresaId,  "CFERECIBIDOS",  AV19WS_EfacturaData, out  AV20WS_EfacturaDataResult, out  AV21errormsg, out  AV22error) ;
          ((GeneXus.Utils.GxUserType)(AV27WS_eFactura_ConsultasACKConsultaCFERecibidos)).FromXml( AV20WS_EfacturaDataResult.gxTpr_Xmldata, "");
-         new prcdebugfile(context ).execute(  AV34Pgmname,  "resultado XML DATA : ") ;
-         new prcdebugfile(context ).execute(  AV34Pgmname,  AV20WS_EfacturaDataResult.gxTpr_Xmldata) ;
-         new prcdebugfile(context ).execute(  AV34Pgmname,  "Resultado TO XML : ") ;
-         new prcdebugfile(context ).execute(  AV34Pgmname,  ((GeneXus.Utils.GxUserType)(AV27WS_eFactura_ConsultasACKConsultaCFERecibidos)).ToXml(false, true, "ACKConsultaCFERecibidos", "http://dgi.gub.uy")) ;
-         new prcdebugfile(context ).execute(  AV34Pgmname,  "Error : ") ;
-         new prcdebugfile(context ).execute(  AV34Pgmname,  AV21errormsg) ;
+         new prcdebugfile100(context ).execute(  AV34Pgmname,  "resultado XML DATA : ") ;
+         new prcdebugfile100(context ).execute(  AV34Pgmname,  AV20WS_EfacturaDataResult.gxTpr_Xmldata) ;
+         new prcdebugfile100(context ).execute(  AV34Pgmname,  "Resultado TO XML : ") ;
+         new prcdebugfile100(context ).execute(  AV34Pgmname,  ((GeneXus.Utils.GxUserType)(AV27WS_eFactura_ConsultasACKConsultaCFERecibidos)).ToXml(false, true, "ACKConsultaCFERecibidos", "http://dgi.gub.uy")) ;
+         new prcdebugfile100(context ).execute(  AV34Pgmname,  "Error : ") ;
+         new prcdebugfile100(context ).execute(  AV34Pgmname,  AV21errormsg) ;
          // Invoices are stored and the end date saved only on success. On an error, or if storing
          // throws, the setting keeps its old value and the next run repeats the same window.
          if ( ! AV22error )
