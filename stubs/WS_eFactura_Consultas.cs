@@ -24,7 +24,7 @@ namespace GeneXus.Programs {
          DateTime to = (DateTime)request.Element( dgi + "Fechahasta" );
          string file = Path.Combine( dir, empresaId + ".xml" );
          XElement ack = File.Exists( file ) ? XElement.Load( file ) : new XElement( dgi + "ACKConsultaCFERecibidos" );
-         ack.Descendants( dgi + "CFE" ).Where( cfe => (DateTime)cfe.Element( dgi + "FchEmis" ) < from || (DateTime)cfe.Element( dgi + "FchEmis" ) > to ).Remove();
+         ack.Descendants( dgi + "CFE" ).Where( cfe => (DateTime)cfe.Element( dgi + "FchEmis" ) is var emitted && (emitted < from || emitted > to) ).Remove();
          return ack.ToString( SaveOptions.DisableFormatting );
       }
    }
