@@ -37,7 +37,7 @@ namespace GeneXus.Programs {
             pr_default.execute(0, new Object[] {AV8EmpresaId, AV10CFE.gxTpr_Rucemisor, AV10CFE.gxTpr_Tipocfe, AV10CFE.gxTpr_Serie, AV10CFE.gxTpr_Nro, AV10CFE.gxTpr_Fchemis});
             pr_default.close(0);
             dsDefault.SmartCacheProvider.SetUpdated("CFERecibidos");
-            AV11GXV1 = (int)(AV11GXV1+1);
+            AV11GXV1 = AV11GXV1+1;
          }
          cleanup();
       }

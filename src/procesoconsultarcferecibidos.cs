@@ -149,13 +149,13 @@ namespace GeneXus.Programs {
          }
          GX_msglist.addItem(context.localUtil.TToC( AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechadesde, 8, 5, 0, 3, "/", ":", " "));
          GX_msglist.addItem(context.localUtil.TToC( AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechahasta, 8, 5, 0, 3, "/", ":", " "));
-         AV19WS_EfacturaData.gxTpr_Xmldata = ((GeneXus.Utils.GxUserType)(AV14WS_eFactura_ConsultasConsultaCFERecibidos)).ToXml(false, true, "ConsultaCFERecibidos", "http://dgi.gub.uy");
+         AV19WS_EfacturaData.gxTpr_Xmldata = AV14WS_eFactura_ConsultasConsultaCFERecibidos.ToXml(false, true, "ConsultaCFERecibidos", "http://dgi.gub.uy");
          new calldgiwebserviceconsulta(context ).execute(  AV8EmpresaId,  "CFERECIBIDOS",  AV19WS_EfacturaData, out  AV20WS_EfacturaDataResult, out  AV21errormsg, out  AV22error) ;
-         ((GeneXus.Utils.GxUserType)(AV27WS_eFactura_ConsultasACKConsultaCFERecibidos)).FromXml( AV20WS_EfacturaDataResult.gxTpr_Xmldata, "");
+         AV27WS_eFactura_ConsultasACKConsultaCFERecibidos.FromXml( AV20WS_EfacturaDataResult.gxTpr_Xmldata, "");
          new prcdebugfile100(context ).execute(  AV34Pgmname,  "resultado XML DATA : ") ;
          new prcdebugfile100(context ).execute(  AV34Pgmname,  AV20WS_EfacturaDataResult.gxTpr_Xmldata) ;
          new prcdebugfile100(context ).execute(  AV34Pgmname,  "Resultado TO XML : ") ;
-         new prcdebugfile100(context ).execute(  AV34Pgmname,  ((GeneXus.Utils.GxUserType)(AV27WS_eFactura_ConsultasACKConsultaCFERecibidos)).ToXml(false, true, "ACKConsultaCFERecibidos", "http://dgi.gub.uy")) ;
+         new prcdebugfile100(context ).execute(  AV34Pgmname,  AV27WS_eFactura_ConsultasACKConsultaCFERecibidos.ToXml(false, true, "ACKConsultaCFERecibidos", "http://dgi.gub.uy")) ;
          new prcdebugfile100(context ).execute(  AV34Pgmname,  "Error : ") ;
          new prcdebugfile100(context ).execute(  AV34Pgmname,  AV21errormsg) ;
          // Invoices are stored and the end date saved only on success. On an error, or if storing
@@ -189,19 +189,19 @@ namespace GeneXus.Programs {
 
       public override void initialize( )
       {
-         AV15Fecha = (DateTime)(DateTime.MinValue);
+         AV15Fecha = DateTime.MinValue;
          scmdbuf = "";
          P00852_A1EmpresaId = new long[1] ;
          P00852_A171EmpresaComienzoFacturacion = new DateTime[] {DateTime.MinValue} ;
          A171EmpresaComienzoFacturacion = DateTime.MinValue;
-         AV13EmpresaComienzoFacturacion = (DateTime)(DateTime.MinValue);
+         AV13EmpresaComienzoFacturacion = DateTime.MinValue;
          AV16fechaDesdeStr = "";
          AV14WS_eFactura_ConsultasConsultaCFERecibidos = new SdtWS_eFactura_ConsultasConsultaCFERecibidos(context);
-         AV25FechaDesde = (DateTime)(DateTime.MinValue);
+         AV25FechaDesde = DateTime.MinValue;
          Gx_date = DateTime.MinValue;
          AV28CantDiasStr = "";
-         AV17FechaHasta = (DateTime)(DateTime.MinValue);
-         GXt_dtime1 = (DateTime)(DateTime.MinValue);
+         AV17FechaHasta = DateTime.MinValue;
+         GXt_dtime1 = DateTime.MinValue;
          AV19WS_EfacturaData = new SdtWS_eFacturaData(context);
          AV20WS_EfacturaDataResult = new SdtWS_eFacturaData(context);
          AV21errormsg = "";
