@@ -92,8 +92,7 @@ namespace GeneXus.Programs {
          // cleared for the request.
          if ( StringUtil.StrCmp(AV16fechaDesdeStr, "") == 0 )
          {
-            GXt_dtime1 = DateTimeUtil.ResetTime( AV13EmpresaComienzoFacturacion ) ;
-            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechadesde = GXt_dtime1;
+            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechadesde = DateTimeUtil.ResetTime( AV13EmpresaComienzoFacturacion );
             AV25FechaDesde = AV13EmpresaComienzoFacturacion;
          }
          else
@@ -137,14 +136,12 @@ namespace GeneXus.Programs {
          AV26CantidadDias = (short)(DateTimeUtil.DDiff(Gx_date, AV25FechaDesde));
          if ( AV26CantidadDias > 10 )
          {
-            GXt_dtime1 = DateTimeUtil.ResetTime( DateTimeUtil.DAdd( AV25FechaDesde, 10) ) ;
-            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechahasta = GXt_dtime1;
+            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechahasta = DateTimeUtil.ResetTime( DateTimeUtil.DAdd( AV25FechaDesde, 10) );
             AV17FechaHasta = DateTimeUtil.DAdd( AV25FechaDesde, 10);
          }
          else
          {
-            GXt_dtime1 = DateTimeUtil.ResetTime( Gx_date ) ;
-            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechahasta = GXt_dtime1;
+            AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechahasta = DateTimeUtil.ResetTime( Gx_date );
             AV17FechaHasta = Gx_date;
          }
          GX_msglist.addItem(context.localUtil.TToC( AV14WS_eFactura_ConsultasConsultaCFERecibidos.gxTpr_Fechadesde, 8, 5, 0, 3, "/", ":", " "));
@@ -201,7 +198,6 @@ namespace GeneXus.Programs {
          Gx_date = DateTime.MinValue;
          AV28CantDiasStr = "";
          AV17FechaHasta = DateTime.MinValue;
-         GXt_dtime1 = DateTime.MinValue;
          AV19WS_EfacturaData = new SdtWS_eFacturaData(context);
          AV20WS_EfacturaDataResult = new SdtWS_eFacturaData(context);
          AV21errormsg = "";
@@ -230,7 +226,6 @@ namespace GeneXus.Programs {
       private long A1EmpresaId ;
       private string scmdbuf ;
       private string AV34Pgmname ;
-      private DateTime GXt_dtime1 ;
       private DateTime AV15Fecha ;
       private DateTime A171EmpresaComienzoFacturacion ;
       private DateTime AV13EmpresaComienzoFacturacion ;
