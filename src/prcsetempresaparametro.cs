@@ -144,7 +144,6 @@ namespace GeneXus.Programs {
 
       public override void initialize( )
       {
-         scmdbuf = "";
          P00842_A410EmpresaParametroCode = new string[] {""} ;
          P00842_A1EmpresaId = new long[1] ;
          P00842_A411EmpresaParametroValor = new string[] {""} ;
@@ -166,10 +165,8 @@ namespace GeneXus.Programs {
       }
 
       private short AV14GXLvl2 ;
-      private int GX_INS89 ;
       private long AV11empresaId ;
       private long A1EmpresaId ;
-      private string scmdbuf ;
       private string Gx_emsg ;
       private string AV10parametroCode ;
       private string AV9EmpresaParametroValor ;

@@ -70,7 +70,6 @@ namespace GeneXus.Programs {
 
       void executePrivate( )
       {
-         AV15Fecha = DateTimeUtil.ServerDate( context, "DEFAULT");
          /* Using cursor P00852 */
          pr_default.execute(0, new Object[] {AV8EmpresaId});
          // Reads at most one row. If no Empresa row matches, the billing start keeps its initial
@@ -186,8 +185,6 @@ namespace GeneXus.Programs {
 
       public override void initialize( )
       {
-         AV15Fecha = DateTime.MinValue;
-         scmdbuf = "";
          P00852_A1EmpresaId = new long[1] ;
          P00852_A171EmpresaComienzoFacturacion = new DateTime[] {DateTime.MinValue} ;
          A171EmpresaComienzoFacturacion = DateTime.MinValue;
@@ -224,9 +221,7 @@ namespace GeneXus.Programs {
       private short AV26CantidadDias ;
       private long AV8EmpresaId ;
       private long A1EmpresaId ;
-      private string scmdbuf ;
       private string AV34Pgmname ;
-      private DateTime AV15Fecha ;
       private DateTime A171EmpresaComienzoFacturacion ;
       private DateTime AV13EmpresaComienzoFacturacion ;
       private DateTime AV25FechaDesde ;

@@ -32,8 +32,6 @@ namespace GeneXus.Utils {
    {
       public static DateTime Today( IGxContext context ) => DateTime.Today;
 
-      public static DateTime ServerDate( IGxContext context, string dataStore ) => DateTime.Today;
-
       public static DateTime ResetTime( DateTime dateTime ) => dateTime.Date;
 
       public static DateTime DAdd( DateTime date, int days ) => date.AddDays( days );
