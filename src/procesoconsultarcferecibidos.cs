@@ -211,9 +211,6 @@ namespace GeneXus.Programs {
          /* GeneXus formulas. */
          AV34Pgmname = "ProcesoConsultarCFErecibidos";
          Gx_date = DateTimeUtil.Today( context);
-         /* GeneXus formulas. */
-         AV34Pgmname = "ProcesoConsultarCFErecibidos";
-         Gx_date = DateTimeUtil.Today( context);
          context.Gx_err = 0;
       }
 
